@@ -125,12 +125,12 @@ namespace Telvinex.UtilsManaged
             double m8 = nd / 24 * Math.Sin(wgsLongInd) * Math.Pow(Math.Cos(wgsLongInd), 3) * (5 - (Math.Pow(Math.Tan(wgsLongInd), 2)) + (9 * eta));
             double m7 = nd / 2 * Math.Sin(wgsLongInd) * Math.Cos(wgsLongInd);
             double mterm = bk * (((1 + f + 5.0 / 4 * Math.Pow(f, 2) + 5.0 / 4 * Math.Pow(f, 3)) * (wgsLongInd - pphi)) - ((3 * f + 3 * Math.Pow(f, 2) + 21.0 / 8 * Math.Pow(f, 3)) * Math.Sin(wgsLongInd - pphi) * Math.Cos(wgsLongInd + pphi)) + ((15.0 / 8 * Math.Pow(f, 2) + 15.0 / 8 * Math.Pow(f, 3)) * Math.Sin(2 * (wgsLongInd - pphi)) * Math.Cos(2 * (wgsLongInd + pphi))) - ((35.0 / 24) * Math.Pow(f, 3) * Math.Sin(3 * (wgsLongInd - pphi)) * Math.Cos(3 * (wgsLongInd + pphi)))) + fe;
-            // Longitude offset from 24° E; a y of 24 gives n of 0, so x comes out as 500000.
+            // Longitude offset from 24° E; a y of 24 gives n of 0, so y comes out as 500000.
             double n = wgsLatRad - rlambda;
-            // x gets the false easting plus the east offset, y the meridian arc plus the curvature
-            // terms, both in metres.
-            x = n0 + (n * m11) + (Math.Pow(n, 3) * m12) + (Math.Pow(n, 5) * m13);
-            y = mterm + (Math.Pow(n, 2) * m7) + (Math.Pow(n, 4) * m8) + (Math.Pow(n, 6) * m9);
+            // As LKSToWGS reads them: y gets the false easting plus the east offset, x the meridian
+            // arc plus the curvature terms, both in metres.
+            y = n0 + (n * m11) + (Math.Pow(n, 3) * m12) + (Math.Pow(n, 5) * m13);
+            x = mterm + (Math.Pow(n, 2) * m7) + (Math.Pow(n, 4) * m8) + (Math.Pow(n, 6) * m9);
         }
     }
 }

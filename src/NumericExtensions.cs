@@ -7,11 +7,11 @@ namespace Telvinex.UtilsManaged
     {
         public static string ToDescriptionString(this Enum val)
         {
-            // Only values matching a declared member have a field; without a Description attribute
-            // the result is empty.
+            // Only values matching a declared member have a field; without one or without a
+            // Description attribute the result is empty.
             DescriptionAttribute[] attributes = (DescriptionAttribute[])val.GetType().GetField(val.ToString())
-                                                                                        .GetCustomAttributes(typeof(DescriptionAttribute), false);
-            return attributes.Length > 0 ? attributes[0].Description : string.Empty;
+                                                                                        ?.GetCustomAttributes(typeof(DescriptionAttribute), false);
+            return attributes != null && attributes.Length > 0 ? attributes[0].Description : string.Empty;
         }
 
         public static bool IsApproximatelyEqual(this double x, double y, double acceptableVariance = 0.001)

@@ -60,7 +60,7 @@ namespace Telvinex.UtilsManaged
             // product key; an empty one throws.
             string[] pathParts = fullPath.Split(new[] {'\\', '/'}, StringSplitOptions.RemoveEmptyEntries);
             name = pathParts.Last();
-            path = fullPath.Replace(name, string.Empty);
+            path = fullPath.Substring(0, fullPath.LastIndexOf(name, StringComparison.Ordinal));
         }
 
 

@@ -39,12 +39,14 @@ namespace Telvinex.UtilsManaged
         {
             // Hex of the 20-byte hash, uppercase without dashes, so always 40 characters.
             byte[] buffer = enc.GetBytes(text);
-            SHA1CryptoServiceProvider cryptoTransformSHA1 =
-                new SHA1CryptoServiceProvider();
-            string hash = BitConverter.ToString(
-                cryptoTransformSHA1.ComputeHash(buffer)).Replace("-", "");
+            using (SHA1CryptoServiceProvider cryptoTransformSHA1 =
+                new SHA1CryptoServiceProvider())
+            {
+                string hash = BitConverter.ToString(
+                    cryptoTransformSHA1.ComputeHash(buffer)).Replace("-", "");
 
-            return hash;
+                return hash;
+            }
         }
     }
 }

@@ -44,8 +44,8 @@ namespace Telvinex.UtilsManaged.Tests
             Assert.Equal(25.2797, y, 6);
 
             GeometryHelper.WGSToLKS(ref x, ref y);
-            Assert.Equal(582510.367, x, 2);
-            Assert.Equal(6061948.683, y, 2);
+            Assert.Equal(6061948.683, x, 2);
+            Assert.Equal(582510.367, y, 2);
 
             x = 6061948.683;
             y = 500000;

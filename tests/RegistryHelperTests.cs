@@ -24,6 +24,8 @@ namespace Telvinex.UtilsManaged.Tests
                 RegistryHelper.SetTelvinexProductValue(Registry.CurrentUser, Product, @"Window\Width", "640");
                 Assert.Equal("640", RegistryHelper.GetTelvinexProductValue(Registry.CurrentUser, Product, @"Window\Width", "none"));
                 Assert.Equal("640", ReadBack(Product + @"\Window", "Width"));
+                RegistryHelper.SetTelvinexProductValue(Registry.CurrentUser, Product, @"Sizes\Size", "9");
+                Assert.Equal("9", ReadBack(Product + @"\Sizes", "Size"));
             }
             finally
             {
