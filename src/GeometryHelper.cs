@@ -111,22 +111,21 @@ namespace Telvinex.UtilsManaged
                 rl = ((rls / 60) + rlmn) / 60.0 + rd;
             double pphi = Math.PI * pl / 180;
             double rlambda = Math.PI * rl / 180;
-            double wgsLongRad = Math.PI * x / 180;
-            double wgsLatRad = Math.PI * y / 180;
-            double wgsLongInd = Math.PI * x / 180;
+            double wgsLongRad = Math.PI * y / 180;
+            double wgsLatRad = Math.PI * x / 180;
             double esqrd = 1 - (Math.Pow(bk, 2) / Math.Pow(ak, 2));
-            double nd = ak / (Math.Sqrt((1 - (esqrd * (Math.Pow(Math.Sin(wgsLongInd), 2))))));
-            double rho = nd * (1 - esqrd) / (1 - (esqrd * Math.Pow(Math.Sin(wgsLongInd), 2)));
+            double nd = ak / (Math.Sqrt((1 - (esqrd * (Math.Pow(Math.Sin(wgsLatRad), 2))))));
+            double rho = nd * (1 - esqrd) / (1 - (esqrd * Math.Pow(Math.Sin(wgsLatRad), 2)));
             double eta = nd / rho - 1;
-            double m13 = nd / 120 * Math.Pow(Math.Cos(wgsLongInd), 5) * (5 - (18 * (Math.Pow(Math.Tan(wgsLongInd), 2))) + (Math.Pow(Math.Tan(wgsLongInd), 4)) + (14 * eta) - (58 * (Math.Pow(Math.Tan(wgsLongInd), 2))) * eta);
-            double m12 = nd / 6 * Math.Pow(Math.Cos(wgsLongInd), 3) * ((nd / rho) - Math.Pow(Math.Tan(wgsLongInd), 2));
-            double m11 = nd * (Math.Cos(wgsLongInd));
-            double m9 = nd / 720 * Math.Sin(wgsLongInd) * Math.Pow(Math.Cos(wgsLongInd), 5) * (61 - (58 * (Math.Pow(Math.Tan(wgsLongInd), 2))) + (Math.Pow(Math.Tan(wgsLongInd), 4)));
-            double m8 = nd / 24 * Math.Sin(wgsLongInd) * Math.Pow(Math.Cos(wgsLongInd), 3) * (5 - (Math.Pow(Math.Tan(wgsLongInd), 2)) + (9 * eta));
-            double m7 = nd / 2 * Math.Sin(wgsLongInd) * Math.Cos(wgsLongInd);
-            double mterm = bk * (((1 + f + 5.0 / 4 * Math.Pow(f, 2) + 5.0 / 4 * Math.Pow(f, 3)) * (wgsLongInd - pphi)) - ((3 * f + 3 * Math.Pow(f, 2) + 21.0 / 8 * Math.Pow(f, 3)) * Math.Sin(wgsLongInd - pphi) * Math.Cos(wgsLongInd + pphi)) + ((15.0 / 8 * Math.Pow(f, 2) + 15.0 / 8 * Math.Pow(f, 3)) * Math.Sin(2 * (wgsLongInd - pphi)) * Math.Cos(2 * (wgsLongInd + pphi))) - ((35.0 / 24) * Math.Pow(f, 3) * Math.Sin(3 * (wgsLongInd - pphi)) * Math.Cos(3 * (wgsLongInd + pphi)))) + fe;
+            double m13 = nd / 120 * Math.Pow(Math.Cos(wgsLatRad), 5) * (5 - (18 * (Math.Pow(Math.Tan(wgsLatRad), 2))) + (Math.Pow(Math.Tan(wgsLatRad), 4)) + (14 * eta) - (58 * (Math.Pow(Math.Tan(wgsLatRad), 2))) * eta);
+            double m12 = nd / 6 * Math.Pow(Math.Cos(wgsLatRad), 3) * ((nd / rho) - Math.Pow(Math.Tan(wgsLatRad), 2));
+            double m11 = nd * (Math.Cos(wgsLatRad));
+            double m9 = nd / 720 * Math.Sin(wgsLatRad) * Math.Pow(Math.Cos(wgsLatRad), 5) * (61 - (58 * (Math.Pow(Math.Tan(wgsLatRad), 2))) + (Math.Pow(Math.Tan(wgsLatRad), 4)));
+            double m8 = nd / 24 * Math.Sin(wgsLatRad) * Math.Pow(Math.Cos(wgsLatRad), 3) * (5 - (Math.Pow(Math.Tan(wgsLatRad), 2)) + (9 * eta));
+            double m7 = nd / 2 * Math.Sin(wgsLatRad) * Math.Cos(wgsLatRad);
+            double mterm = bk * (((1 + f + 5.0 / 4 * Math.Pow(f, 2) + 5.0 / 4 * Math.Pow(f, 3)) * (wgsLatRad - pphi)) - ((3 * f + 3 * Math.Pow(f, 2) + 21.0 / 8 * Math.Pow(f, 3)) * Math.Sin(wgsLatRad - pphi) * Math.Cos(wgsLatRad + pphi)) + ((15.0 / 8 * Math.Pow(f, 2) + 15.0 / 8 * Math.Pow(f, 3)) * Math.Sin(2 * (wgsLatRad - pphi)) * Math.Cos(2 * (wgsLatRad + pphi))) - ((35.0 / 24) * Math.Pow(f, 3) * Math.Sin(3 * (wgsLatRad - pphi)) * Math.Cos(3 * (wgsLatRad + pphi)))) + fe;
             // Longitude offset from 24° E; a y of 24 gives n of 0, so y comes out as 500000.
-            double n = wgsLatRad - rlambda;
+            double n = wgsLongRad - rlambda;
             // As LKSToWGS reads them: y gets the false easting plus the east offset, x the meridian
             // arc plus the curvature terms, both in metres.
             y = n0 + (n * m11) + (Math.Pow(n, 3) * m12) + (Math.Pow(n, 5) * m13);
