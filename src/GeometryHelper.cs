@@ -17,10 +17,10 @@ namespace Telvinex.UtilsManaged
             // easting, in metres.
             double a = 6378137.0;
             double b = 6356752.3141;
-            double fe = 0.0;
-            double fn = 0.9998;
-            double ak = a * fn;
-            double bk = b * fn;
+            double falseNorthing = 0.0;
+            double scaleFactor = 0.9998;
+            double ak = a * scaleFactor;
+            double bk = b * scaleFactor;
             // Third flattening, about 0.00168; the scale factor cancels out of it.
             double f = (ak - bk) / (ak + bk);
             string pvsq = "N";
@@ -31,9 +31,9 @@ namespace Telvinex.UtilsManaged
             double rd = 24.0;
             double rlmn = 0.0;
             double rls = 0.0;
-            double n0 = 500000.00000;
+            double falseEasting = 500000.00000;
             // A point with y of 500000 gives e of 0 and comes back on longitude 24 exactly.
-            double e = y - n0;
+            double e = y - falseEasting;
             double pl = 0;
             // The hemisphere letters are fixed to "N" and "E", so only the else branches run; rl
             // is 24°, about 0.4189 rad.
@@ -48,14 +48,14 @@ namespace Telvinex.UtilsManaged
                 rl = ((rls / 60) + rlmn) / 60.0 + rd;
             double pphi = Math.PI * pl / 180;
             double rlambda = Math.PI * rl / 180;
-            double msum = (x - fe) / ak + pphi;
+            double msum = (x - falseNorthing) / ak + pphi;
             double mterm = bk * (((1 + f + 5.0 / 4 * Math.Pow(f, 2) + 5.0 / 4 * Math.Pow(f, 3)) * (msum - pphi)) - ((3 * f + 3 * Math.Pow(f, 2) + 21.0 / 8 * Math.Pow(f, 3)) * Math.Sin(msum - pphi) * Math.Cos(msum + pphi)) + ((15.0 / 8 * Math.Pow(f, 2) + 15.0 / 8 * Math.Pow(f, 3)) * Math.Sin(2 * (msum - pphi)) * Math.Cos(2 * (msum + pphi))) - ((35.0 / 24) * Math.Pow(f, 3) * Math.Sin(3 * (msum - pphi)) * Math.Cos(3 * (msum + pphi))));
             // Footpoint latitude from two fixed refinement steps of the meridian arc, not a loop
             // to convergence.
-            double mnextterm = (x - fe - mterm) / ak + msum;
+            double mnextterm = (x - falseNorthing - mterm) / ak + msum;
             mterm = bk * (((1 + f + 5.0 / 4 * Math.Pow(f, 2) + 5.0 / 4 * Math.Pow(f, 3)) * (mnextterm - pphi)) - ((3 * f + 3 * Math.Pow(f, 2) + 21.0 / 8 * Math.Pow(f, 3)) * Math.Sin(mnextterm - pphi) * Math.Cos(mnextterm + pphi)) + ((15.0 / 8 * Math.Pow(f, 2) + 15.0 / 8 * Math.Pow(f, 3)) * Math.Sin(2 * (mnextterm - pphi)) * Math.Cos(2 * (mnextterm + pphi))) - ((35.0 / 24) * Math.Pow(f, 3) * Math.Sin(3 * (mnextterm - pphi)) * Math.Cos(3 * (mnextterm + pphi))));
             msum = mnextterm;
-            mnextterm = (x - fe - mterm) / ak + msum;
+            mnextterm = (x - falseNorthing - mterm) / ak + msum;
             double esqrd = (Math.Pow(ak, 2) - Math.Pow(bk, 2)) / (Math.Pow(ak, 2));
             // From here f is reused as the prime-vertical radius, no longer the flattening; the
             // arc series above must stay before this line.
@@ -85,10 +85,10 @@ namespace Telvinex.UtilsManaged
             // longitude, in degrees.
             double a = 6378137.0;
             double b = 6356752.3141;
-            double fe = 0.0;
-            double fn = 0.9998;
-            double ak = a * fn;
-            double bk = b * fn;
+            double falseNorthing = 0.0;
+            double scaleFactor = 0.9998;
+            double ak = a * scaleFactor;
+            double bk = b * scaleFactor;
             double f = (ak - bk) / (ak + bk);
             string pvsq = "N";
             double pd = 0.0;
@@ -98,7 +98,7 @@ namespace Telvinex.UtilsManaged
             double rd = 24.0;
             double rlmn = 0.0;
             double rls = 0.0;
-            double n0 = 500000.00000;
+            double falseEasting = 500000.00000;
             double pl = 0;
             if (pvsq == "S")
                 pl = -1 * (((pls / 60.0) + plmn) / 60.0 + pd);
@@ -123,12 +123,12 @@ namespace Telvinex.UtilsManaged
             double m9 = nd / 720 * Math.Sin(wgsLatRad) * Math.Pow(Math.Cos(wgsLatRad), 5) * (61 - (58 * (Math.Pow(Math.Tan(wgsLatRad), 2))) + (Math.Pow(Math.Tan(wgsLatRad), 4)));
             double m8 = nd / 24 * Math.Sin(wgsLatRad) * Math.Pow(Math.Cos(wgsLatRad), 3) * (5 - (Math.Pow(Math.Tan(wgsLatRad), 2)) + (9 * eta));
             double m7 = nd / 2 * Math.Sin(wgsLatRad) * Math.Cos(wgsLatRad);
-            double mterm = bk * (((1 + f + 5.0 / 4 * Math.Pow(f, 2) + 5.0 / 4 * Math.Pow(f, 3)) * (wgsLatRad - pphi)) - ((3 * f + 3 * Math.Pow(f, 2) + 21.0 / 8 * Math.Pow(f, 3)) * Math.Sin(wgsLatRad - pphi) * Math.Cos(wgsLatRad + pphi)) + ((15.0 / 8 * Math.Pow(f, 2) + 15.0 / 8 * Math.Pow(f, 3)) * Math.Sin(2 * (wgsLatRad - pphi)) * Math.Cos(2 * (wgsLatRad + pphi))) - ((35.0 / 24) * Math.Pow(f, 3) * Math.Sin(3 * (wgsLatRad - pphi)) * Math.Cos(3 * (wgsLatRad + pphi)))) + fe;
+            double mterm = bk * (((1 + f + 5.0 / 4 * Math.Pow(f, 2) + 5.0 / 4 * Math.Pow(f, 3)) * (wgsLatRad - pphi)) - ((3 * f + 3 * Math.Pow(f, 2) + 21.0 / 8 * Math.Pow(f, 3)) * Math.Sin(wgsLatRad - pphi) * Math.Cos(wgsLatRad + pphi)) + ((15.0 / 8 * Math.Pow(f, 2) + 15.0 / 8 * Math.Pow(f, 3)) * Math.Sin(2 * (wgsLatRad - pphi)) * Math.Cos(2 * (wgsLatRad + pphi))) - ((35.0 / 24) * Math.Pow(f, 3) * Math.Sin(3 * (wgsLatRad - pphi)) * Math.Cos(3 * (wgsLatRad + pphi)))) + falseNorthing;
             // Longitude offset from 24° E; a y of 24 gives n of 0, so y comes out as 500000.
             double n = wgsLongRad - rlambda;
             // As LKSToWGS reads them: y gets the false easting plus the east offset, x the meridian
             // arc plus the curvature terms, both in metres.
-            y = n0 + (n * m11) + (Math.Pow(n, 3) * m12) + (Math.Pow(n, 5) * m13);
+            y = falseEasting + (n * m11) + (Math.Pow(n, 3) * m12) + (Math.Pow(n, 5) * m13);
             x = mterm + (Math.Pow(n, 2) * m7) + (Math.Pow(n, 4) * m8) + (Math.Pow(n, 6) * m9);
         }
     }
