@@ -51,7 +51,7 @@ namespace Telvinex.UtilsManaged.WinForms
 
             foreach(Control childControl in FindDescendants(control))
             {
-                if (childControl as TabControl is TabControl t)
+                if (childControl is TabControl t)
                 {
                     // The marker Tag keeps repeated calls from scaling twice. It is written only
                     // into an empty Tag, so an existing Tag value is kept.
@@ -64,7 +64,7 @@ namespace Telvinex.UtilsManaged.WinForms
                         t.Padding = DpiUtil.Scale(t.Padding);
                     }
                 }
-                else if (childControl as ToolStrip is ToolStrip toolStrip)
+                else if (childControl is ToolStrip toolStrip)
                 {
                     // Only top-level items are scaled; drop-down items are not visited.
                     foreach(ToolStripItem item in toolStrip.Items)
@@ -101,12 +101,12 @@ namespace Telvinex.UtilsManaged.WinForms
 
             // Checkbox glyphs are redrawn with the system renderer at scaled size, replacing the
             // grid's own bitmaps.
-            DrawDpiScaledCheckboxGlyph(grid, C1.Win.C1FlexGrid.GlyphEnum.Checked, CheckBoxState.CheckedNormal);
-            DrawDpiScaledCheckboxGlyph(grid, C1.Win.C1FlexGrid.GlyphEnum.Unchecked, CheckBoxState.UncheckedNormal);
+            DrawDpiScaledCheckboxGlyph(grid, GlyphEnum.Checked, CheckBoxState.CheckedNormal);
+            DrawDpiScaledCheckboxGlyph(grid, GlyphEnum.Unchecked, CheckBoxState.UncheckedNormal);
 
             if (scaleColumnWidths)
             {
-                foreach (C1.Win.C1FlexGrid.Column column in grid.Cols)
+                foreach (Column column in grid.Cols)
                 {
                     // A Width of -1 falls back to scaling the displayed width. No marker guards
                     // this, so each call scales the widths again.
