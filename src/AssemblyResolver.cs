@@ -39,7 +39,6 @@ namespace Telvinex.UtilsManaged
                 if (!_assemblyNames.Contains(assemblyShortName))
                     return null;
 
-                Assembly executingAssembly = Assembly.GetExecutingAssembly();
                 // The first folder holding the file wins. The last folder is loaded from even when
                 // the file is absent there, so a listed name that no folder holds ends in an
                 // exception shown below.

@@ -42,10 +42,8 @@ namespace Telvinex.UtilsManaged
             using (SHA1CryptoServiceProvider cryptoTransformSHA1 =
                 new SHA1CryptoServiceProvider())
             {
-                string hash = BitConverter.ToString(
+                return BitConverter.ToString(
                     cryptoTransformSHA1.ComputeHash(buffer)).Replace("-", "");
-
-                return hash;
             }
         }
     }

@@ -69,7 +69,6 @@ namespace Telvinex.UtilsManaged
 
             int thisMarker = 0;
             int thatMarker = 0;
-            Int64 thatNumericChunk = 0;
 
             while ((thisMarker < s1.Length) || (thatMarker < s2.Length))
             {
@@ -117,14 +116,14 @@ namespace Telvinex.UtilsManaged
 
                     // Digit runs compare by value, so "file9" sorts before "file10" and "007"
                     // equals "7"; a run beyond Int64 range throws OverflowException.
-                    Int64 thisNumericChunk1 = Convert.ToInt64(thisChunk.ToString());
-                    thatNumericChunk = Convert.ToInt64(thatChunk.ToString());
-                    if (thisNumericChunk1 < thatNumericChunk)
+                    Int64 thisNumericChunk = Convert.ToInt64(thisChunk.ToString());
+                    Int64 thatNumericChunk = Convert.ToInt64(thatChunk.ToString());
+                    if (thisNumericChunk < thatNumericChunk)
                     {
                         result = -1;
                     }
 
-                    if (thisNumericChunk1 > thatNumericChunk)
+                    if (thisNumericChunk > thatNumericChunk)
                     {
                         result = 1;
                     }
